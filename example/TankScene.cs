@@ -119,7 +119,7 @@ public static class TankScene {
 			var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			var axes = new Dictionary<string, float>();
 			var held = new HashSet<string>();
-			if (words.Length == 0 || !Number(words[0], out var seconds) || seconds < 0 || !words.Skip(1).All(word => word.Split('=') is [var name, var text]
+			if (words.Length == 0 || !Number(words[0], out var seconds) || !words.Skip(1).All(word => word.Split('=') is [var name, var text]
 				? axisNames.Contains(name) && Number(text, out var value) && axes.TryAdd(name, value)
 				: buttonNames.Contains(word) && held.Add(word))) {
 				Console.WriteLine("cannot read: " + line);
