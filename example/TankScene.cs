@@ -108,6 +108,12 @@ public static class TankScene {
 			"night " + Shows("NightLayer"), "game over " + Shows("GameOverText") }.Concat(bodies)));
 	}
 
+	// Plays frames for that many seconds of game time.
+	public static void Play(float seconds) {
+		for (int i = 0; i < Math.Round(seconds / Engine.step); i++)
+			Engine.Step();
+	}
+
 	static bool Number(string text, out float value) => float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
 	static void Main(string[] args) {
@@ -131,8 +137,7 @@ public static class TankScene {
 			Engine.held.Clear();
 			Engine.held.UnionWith(held);
 			Engine.click = Engine.held.Remove("click");
-			for (int i = 0; i < Math.Round(seconds / Engine.step); i++)
-				Engine.Step();
+			Play(seconds);
 			Print();
 		}
 	}

@@ -56,6 +56,9 @@ namespace UnityEngine {
 				routines.Add((script, routine, Time.time + (routine.Current is WaitForSeconds wait ? wait.seconds : 0)));
 		}
 
+		// A time that the frames' sums of 0.02 s reach, within float rounding.
+		static bool Due(float due) => due <= Time.time + 0.001f;
+
 		// One frame of 0.02 s.
 		public static void Step() {
 			frame++;
@@ -72,12 +75,12 @@ namespace UnityEngine {
 			scripts.ForEach(s => s.Send("FixedUpdate"));
 			Physics2D.Step(live);
 			scripts.ForEach(s => s.Send("Update"));
-			foreach (var routine in routines.Where(r => r.due <= Time.time + 0.001f).ToList()) {
+			foreach (var routine in routines.Where(r => Due(r.due)).ToList()) {
 				routines.Remove(routine);
 				if (routine.script.Alive)
 					Resume(routine.script, routine.routine);
 			}
-			foreach (var destroy in destroys.Where(d => d.due <= Time.time + 0.001f).ToList()) {
+			foreach (var destroy in destroys.Where(d => Due(d.due)).ToList()) {
 				destroys.Remove(destroy);
 				destroy.obj.Kill();
 			}

@@ -18,10 +18,7 @@ public class JobTests {
 		Console.SetOut(log);
 	}
 
-	static void Play(float seconds) {
-		for (int i = 0; i < Math.Round(seconds / Engine.step); i++)
-			Engine.Step();
-	}
+	static void Play(float seconds) => TankScene.Play(seconds);
 
 	int Count(string sound) => log.ToString().Split('\n').Count(line => line.Trim() == "sound: " + sound);
 
