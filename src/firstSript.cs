@@ -14,21 +14,19 @@ public class firstSript : MonoBehaviour
 	void Update(){
 		if(Input.GetKey("right")) {
 			transform.Translate(0.1f,0,0);
-			// These quaternions are built from raw components rather than from an angle in
-			// degrees.
-			cabin.transform.rotation = new Quaternion(0,0,90,0);
+			cabin.transform.rotation = Quaternion.Euler(0,0,90);
 		}
 		if(Input.GetKey("left")) {
 			transform.Translate(-0.1f,0,0);
-			cabin.transform.rotation = new Quaternion(0,0,-90,0);
+			cabin.transform.rotation = Quaternion.Euler(0,0,-90);
 		}
 		if(Input.GetKey("up")) {
 			transform.Translate(0,0.1f,0);
-			cabin.transform.rotation = new Quaternion(0,0,0,0);
+			cabin.transform.rotation = Quaternion.Euler(0,0,0);
 		}
 		if(Input.GetKey("down")) {
 			transform.Translate(0,-0.1f,0);
-			cabin.transform.rotation = new Quaternion(0,0,180,0);
+			cabin.transform.rotation = Quaternion.Euler(0,0,180);
 		}
 	}
 

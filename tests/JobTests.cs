@@ -261,7 +261,7 @@ public class JobTests {
 			Engine.held.Add(key);
 			Play(0.2f);
 			Assert.Equal(new Vector2(x, y).ToString(), tank.position.toVector2().ToString());
-			Assert.Equal(new Quaternion(0, 0, turn, 0), cabin.rotation);
+			Assert.Equal(Quaternion.Euler(0, 0, turn), cabin.rotation);
 		}
 		Assert.DoesNotContain("OnCollisionEnter2D was called", log.ToString());
 		Engine.held.Clear();
