@@ -92,7 +92,7 @@ public class FloatingPlayer2DController : MonoBehaviour
 		Vector3 direction = new Vector3(CrossPlatformInputManager.GetAxis("Horizontal_2") , CrossPlatformInputManager.GetAxis("Vertical_2"), 4096f); //important for the aim
 
 		// The stick vector is not normalized, so a smaller tilt gives a slower shot.
-		bulletRb.AddForce((Vector2)(direction*1000));
+		bulletRb.AddForce(direction*1000);
 
 		// Keeps the new bullet from striking the tank that fired it.
 		Physics2D.IgnoreCollision(bulletTemp.GetComponent<Collider2D>(), GetComponent<Collider2D>()); //tank bullet does not collide with the tank which shot it

@@ -77,7 +77,7 @@ public class enemyScript : MonoBehaviour
 
 		// The direction is normalized, so every shot gets the same force of 300 regardless of
 		// distance.
-		bulletRb.AddForce((Vector2)(direction*300));	
+		bulletRb.AddForce(direction*300);	
 
 		//enemy bullet does not hit the enemy it is shot from
 		Physics2D.IgnoreCollision(bulletTemp.GetComponent<Collider2D>(), GetComponent<Collider2D>());

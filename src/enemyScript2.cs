@@ -73,7 +73,7 @@ public class enemyScript2 : MonoBehaviour
 
 
 		// Force 150 with a unit direction makes these shots slower than enemyScript's 300.
-		bulletRb.AddForce((Vector2)(direction*150)); //shoot forward
+		bulletRb.AddForce(direction*150); //shoot forward
 		
 		// Ignores only the pair of this bullet and its shooter, so other enemies can still be
 		// struck.
