@@ -33,7 +33,7 @@ public class Clock : MonoBehaviour {
             seconds=((int)(deltaTime%60));
 
             // Seconds are padded to two digits; 125 seconds reads "2:05".
-            ClockText.text = minutes.ToString(string.Empty)+ ":" + seconds.ToString("00");
+            ClockText.text = minutes.ToString()+ ":" + seconds.ToString("00");
 
         }
     }
